@@ -116,8 +116,7 @@ namespace form
 						points[POINT_COMBINATION] ++;
 					}
 				}
-				// Index 0 is left out of the completed-investment count.
-				for (int i = 1; i < apdat_.investData_.Length; i++)
+				for (int i = 0; i < apdat_.investData_.Length; i++)
 				{
 					if (apdat_.investData_[i].state_ == InvestData.STATE_COMPLETE)
 					{
@@ -151,14 +150,13 @@ namespace form
 				// The weighted money score is divided by 500 again before the totals use it, so
 				// the totals must stay after this line.
 				edPoints_[POINT_MONEY] /= 500;
-				// Each total sums the weighted entries from index 0 up to its page bound less two,
-				// so TOTAL2 covers the first page's entries as well.
-				for (int i = 0; i < POINT_PAGE[0] - 2; i++)
+				// TOTAL1 sums rows 0 to 4; TOTAL2 sums TOTAL1 (row 5) and rows 6 to 9.
+				for (int i = 0; i < POINT_PAGE[0] - 1; i++)
 				{
 					points[POINT_TOTAL1] += edPoints_[i];
 				}
 				edPoints_[POINT_TOTAL1] = points[POINT_TOTAL1];
-				for (int i = 0; i < POINT_PAGE[1] - 2; i++)
+				for (int i = POINT_PAGE[0] - 1; i < POINT_PAGE[1] - 1; i++)
 				{
 					points[POINT_TOTAL2] += edPoints_[i];
 				}

@@ -1,11 +1,9 @@
 using System;
-using kairo.unity.ui;
-using kairo.unity.util;
+using bririlin.unity.ui;
+using bririlin.unity.util;
 using java.lang;
 using java.util;
-using java.io;
 using game;
-using formpart;
 using data;
 using main;
 using MonoBehaviour = UnityEngine.MonoBehaviour;

@@ -1,12 +1,12 @@
 using java.lang;
 using java.util;
-using kairo.common.cfg;
-using kairo.unity.form;
-using kairo.unity.ui;
-using kairo.unity.util;
+using bririlin.common.cfg;
+using bririlin.unity.form;
+using bririlin.unity.ui;
+using bririlin.unity.util;
 using data;
 using main;
-using panel;
+using kfw.panel;
 
 namespace form {
 	public partial class SubForm : MyFormBase {
