@@ -14,6 +14,9 @@ namespace form
 		/// </summary>
 		public SubForm dialog_;
 
+		/// <summary>What Draw last showed.</summary>
+		string shownText_;
+
 		static int EVENT_SEB_COUNT = 7;
 		static int DICTIONARY_STEP = 10;
 
@@ -112,6 +115,32 @@ namespace form
 			return form;
 		}
 
+		/// <summary>
+		/// Shows a dialog's text or a menu's rows as the renderer would, the chosen one in 【】,
+		/// whenever that changes.
+		/// </summary>
+		void Draw() {
+			string[] rows = selectButtons_;
+			string shown = text_ == null ? "" : text_ + " ";
+			if (menus_ != null) {
+				rows = new string[menus_.Length];
+				for (int i = 0; i < rows.Length; i++) {
+					rows[i] = MENU_STR[menus_[i][0]];
+				}
+				shown = "";
+			}
+			if (rows == null) {
+				return;
+			}
+			for (int i = 0; i < rows.Length; i++) {
+				shown += i == select_ ? "【" + rows[i] + "】" : " " + rows[i] + " ";
+			}
+			if (shown != shownText_) {
+				shownText_ = shown;
+				ShowText(shown);
+			}
+		}
+
 		/// <summary>UP/DOWN over a list of count rows, wrapping, with shown rows in view.</summary>
 		void SelectList(int count, int shown) {
 			if (count == 0) {
@@ -157,6 +186,7 @@ namespace form
 				frame_++;
 			}
 			Character[] characters = apdat_.characters_;
+			Draw();
 
 			if (type_ == TYPE_CUSTOMER_LIST) {
 				if (Decided()) {

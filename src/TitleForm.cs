@@ -28,7 +28,16 @@ namespace form
       int result = menu_.result_;
       menu_ = null;
       if (result == 0) {
-        if (!apdat_.LoadGame()) apdat_.NewGame();
+        try {
+          if (!apdat_.LoadGame()) apdat_.NewGame();
+        } catch (System.Exception e) {
+          // A broken save: the dialog's "." label opens the debug print window with the error.
+          apdat_.NewGame();
+          SubForm dialog = SubForm.MakeDialog("セーブデータを読み込めませんでした");
+          dialog.value1_ = 1;
+          dialog.error_ = e.ToString();
+          return Push(dialog);
+        }
       } else if (result == 1) {
         apdat_.NewGame();
       } else {

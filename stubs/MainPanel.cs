@@ -1,14 +1,10 @@
 // Replacement for the framework's text-entry panel: reads the new text from standard input.
 using System;
-using System.IO;
 using bririlin.unity.ui;
 
 namespace kfw.panel {
     public class MainPanel {
         public delegate void OnFinishMethod(string text);
-
-        // When set, read instead of standard input.
-        public static TextReader input_ = null;
 
         private readonly string title_;
         private readonly string text_;
@@ -22,7 +18,7 @@ namespace kfw.panel {
 
         public void Show(Canvas canvas, OnFinishMethod onFinish) {
             Console.Out.WriteLine("[panel] " + title_ + ": " + text_);
-            string line = (input_ ?? Console.In).ReadLine();
+            string line = Console.In.ReadLine();
             if (line != null && maxLength_ >= 0 && line.Length > maxLength_) {
                 line = line.Substring(0, maxLength_);
             }
