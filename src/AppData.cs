@@ -59,6 +59,7 @@ namespace main
     public static int CHIP_LAKE = 14;
     public static int CHIP_SHOP = 15;
     public static int CHIP_PINGPONG = 16;
+    public static int CHIP_STONE = 17;
 
     public static int EVENT_EXPL_BUILD = 0;
     public static int EVENT_EXPL_TARGET_CUSTOMER = 1;
@@ -267,10 +268,11 @@ namespace main
       int V = ChipModel.FLAG_VISIT, B = ChipModel.FLAG_BUILD_ENABLE, S = ChipModel.FLAG_SELECT, U = ChipModel.FLAG_UNIQUE;
       int F = ChipModel.STATE_FINDED, N = ChipModel.STATE_UNFINDED;
       int[] grass = { CHIP_GRASS };
+      int[] paths = { CHIP_GRASS, CHIP_STONE };
       int[] none = { };
       return new ChipModel[]{
         /* 00 */ new ChipModel(0, "草地", ChipModel.TYPE_GROUND, -1, 0, 0, F, 0, 0, 0, 0, 0, none, 1, new int[4], new int[5]),
-        /* 01 */ new ChipModel(1, "廊下", ChipModel.TYPE_ROAD, 0, 0, 0, F, 10, 0, 0, 0, 0, grass, 1, new int[4], new int[5]),
+        /* 01 */ new ChipModel(1, "廊下", ChipModel.TYPE_ROAD, 0, 0, 0, F, 10, 0, 0, 0, 0, paths, 1, new int[4], new int[5]),
         /* 02 */ new ChipModel(2, "客室", ChipModel.TYPE_ROOM, 1, 10, V|B|S, F, 800, 50, 2000, 5000, 100, grass, 4, new int[]{ 20, 30, 40, 10 }, new int[5]),
         /* 03 */ new ChipModel(3, "男湯", ChipModel.TYPE_BATH, 1, 20, V|B|S, F, 1000, 80, 1500, 4000, 200, grass, 6, new int[]{ 30, 30, 50, 10 }, new int[]{ 1, 0, 0, 0, 0 }),
         /* 04 */ new ChipModel(4, "女湯", ChipModel.TYPE_BATH, 1, 21, V|B|S, F, 1000, 80, 1500, 4000, 200, grass, 6, new int[]{ 30, 30, 50, 10 }, new int[]{ 1, 0, 0, 0, 0 }),
@@ -286,6 +288,7 @@ namespace main
         /* 14 */ new ChipModel(14, "池", ChipModel.TYPE_FACILITY, 2, 40, V|B|S|U, N, 5000, 100, 1000, 3000, 300, grass, 4, new int[]{ 20, 40, 60, 50 }, new int[5]),
         /* 15 */ new ChipModel(15, "売店", ChipModel.TYPE_FACILITY, 2, 41, V|B|S, F, 600, 40, 1200, 3000, 100, grass, 4, new int[]{ 40, 50, 20, 60 }, new int[5]),
         /* 16 */ new ChipModel(16, "卓球場", ChipModel.TYPE_FACILITY, 2, 42, V|B|S, F, 700, 40, 1000, 2500, 150, grass, 4, new int[]{ 60, 50, 10, 20 }, new int[5]),
+        /* 17 */ new ChipModel(17, "石畳", ChipModel.TYPE_GROUND, -1, 0, 0, F, 0, 0, 0, 0, 0, none, 1, new int[4], new int[5]),
       };
     }
 
@@ -385,6 +388,9 @@ namespace main
       save_.lngs[SAVEL_MONEY] = 10000;
       save_.strs[SAVES_NAME] = "湯けむり荘";
       map_ = new GameMap(8, 6);
+      for (int x = 0; x < map_.width_; x++) {
+        map_.GetChip(x, map_.height_ - 1).ground_ = CHIP_STONE;
+      }
       map_.Build(CHIP_ROOM, 1, 1).name_ = "本館";
       map_.Build(CHIP_ROAD, 2, 1);
       map_.Build(CHIP_BATH_MALE, 3, 1);
@@ -448,6 +454,7 @@ namespace main
       });
       saveLine_ = SAVEB_MAP;
       save_.bins[SAVEB_MAP] = Pack(w => {
+        foreach (MapChip chip in map_.chips_) w.Write(chip.ground_);
         w.Write(map_.buildings_.Size());
         for (int i = 0; i < map_.buildings_.Size(); i++) {
           Building b = (Building) map_.buildings_.ElementAt(i);
@@ -507,6 +514,7 @@ namespace main
       });
       map_ = new GameMap(map_.width_, map_.height_);
       Unpack(SAVEB_MAP, r => {
+        foreach (MapChip chip in map_.chips_) chip.ground_ = r.ReadInt32();
         int count = r.ReadInt32();
         for (int i = 0; i < count; i++) {
           Building b = map_.Build(r.ReadInt32(), r.ReadInt32(), r.ReadInt32());
