@@ -278,7 +278,7 @@ namespace form
 					return Push(form);
 				}
 			} else if (type_ == TYPE_USE_FACILITY) {
-				if (Decided() || apdat_.IsPushSoftLabel(AppData.SOFT_MODORU)) {
+				if (Decided()) {
 					Pop();
 					EfficacyData found = ApplyItem(mapchip_.GetBuilding(true));
 					if (found != null) {
@@ -350,12 +350,16 @@ namespace form
 					return Push(form);
 				}
 			} else if (type_ == TYPE_GUIDE_BOOK) {
-				if (Decided() && qlist1_[0][0] == -1 && !guideBook_.acquiredTrophy_) {
+				// F8 closes the ranking; the first first place it shows wins the trophy.
+				if (Decided()) {
+					Pop();
+					if (qlist1_[0][0] != -1 || guideBook_.acquiredTrophy_) {
+						return true;
+					}
 					guideBook_.acquiredTrophy_ = true;
 					apdat_.save_.lngs[AppData.SAVEL_MONEY] += qlist1_[0][1];
 					SubForm form = Open(TYPE_PRIZE);
 					form.qlist1_ = qlist1_;
-					Pop();
 					return Push(form);
 				}
 			} else if (type_ == TYPE_DICTIONARY) {

@@ -154,8 +154,14 @@ public class GameTest
     public void MonthsPassNewsAndInvestmentsComplete() {
         Play play = new Play().NewGame();
         play.Data.investData_[0].state_ = InvestData.STATE_EXECUTE;
+        play.Data.LodgeGroup(play.Data.characters_[4]);
         play.Frames(GameForm.MONTH_FRAMES);
         Assert.Equal(1, play.Data.save_.ints[AppData.SAVEI_MONTH]);
+        Assert.Equal(10000 + 4 * 8000 + 2000 + 1500 * 2 - 210, play.Money);
+        play.Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.F8, KeyCode.LeftArrow, KeyCode.LeftArrow);
+        Assert.Equal(new int[]{ 0 }, (int[]) play.Sub.ary1_.ElementAt(0));
+        Assert.Equal(new int[]{ 4, 4 }, (int[]) play.Sub.ary1_.ElementAt(1));
+        play.Keys(KeyCode.F2);
         Assert.Equal(InvestData.STATE_DEVELOP, play.Data.investData_[0].state_);
         Game(play).PassMonth();
         Game(play).PassMonth();
