@@ -406,10 +406,6 @@ namespace main
       return Path.Combine(saveFolder_, "system.sav");
     }
 
-    public bool HasSave() {
-      return Property.Exists(SavePath());
-    }
-
     public void DeleteSave() {
       Property.Delete(SavePath());
     }

@@ -120,16 +120,9 @@ namespace form
 		/// whenever that changes.
 		/// </summary>
 		void Draw() {
-			string[] rows = selectButtons_;
-			string shown = text_ == null ? "" : text_ + " ";
-			if (menus_ != null) {
-				rows = new string[menus_.Length];
-				for (int i = 0; i < rows.Length; i++) {
-					rows[i] = MENU_STR[menus_[i][0]];
-				}
-				shown = "";
-			}
-			if (rows == null) {
+			string[] rows = Rows();
+			string shown = text_ == null || rows != selectButtons_ ? "" : text_ + " ";
+			if (rows == null || rows.Length == 0) {
 				return;
 			}
 			for (int i = 0; i < rows.Length; i++) {
@@ -139,6 +132,41 @@ namespace form
 				shownText_ = shown;
 				ShowText(shown);
 			}
+		}
+
+		/// <summary>The rows of a menu, a dialog or a list screen, or null.</summary>
+		string[] Rows() {
+			AppData d = apdat_;
+			if (menus_ != null) {
+				return Names(menus_.Length, i => MENU_STR[menus_[i][0]]);
+			} else if (type_ == TYPE_CUSTOMER_TARGET || type_ == TYPE_LODGING_GROUP_LIST) {
+				return Names(list1_.Length, i => list1_[i] == -1 ? "解除" : d.characters_[list1_[i]].name_);
+			} else if (type_ == TYPE_PURCHASE) {
+				return Names(ary1_.Size(), i => d.itemData_[((JInteger) ary1_.ElementAt(i)).IntValue()].name_ + " " + YEN("円", d.itemData_[((JInteger) ary1_.ElementAt(i)).IntValue()].price_));
+			} else if (type_ == TYPE_INVEST_LIST) {
+				return Names(list1_.Length, i => d.investData_[list1_[i]].name_);
+			} else if (type_ == TYPE_USE_ITEM) {
+				return Names(list1_.Length, i => d.itemData_[list1_[i]].name_ + " x" + d.stock_[list1_[i]]);
+			} else if (type_ == TYPE_FACILITY_GROUP_LIST) {
+				return Names(list1_.Length, i => list1_[i] == -1 ? "全て" : d.chipModels_[list1_[i]].name_);
+			} else if (type_ == TYPE_FACILITY_LIST) {
+				return Names(ary1_.Size(), i => ((Building) ary1_.ElementAt(i)).name_);
+			} else if (type_ == TYPE_GUIDEBOOK_LIST) {
+				return Names(d.guideBookData_.Length, i => d.guideBookData_[i].name_);
+			} else if (type_ == TYPE_CLEARPOINT) {
+				// The rows of this page counted so far.
+				int first = page_ == 0 ? 0 : POINT_PAGE[0];
+				return Names(AppData.Clamp(select_, first, POINT_END) - first, i => edItems_[first + i]);
+			}
+			return selectButtons_;
+		}
+
+		static string[] Names(int count, System.Func<int, string> name) {
+			string[] names = new string[count];
+			for (int i = 0; i < count; i++) {
+				names[i] = name(i);
+			}
+			return names;
 		}
 
 		/// <summary>UP/DOWN over a list of count rows, wrapping, with shown rows in view.</summary>

@@ -29,9 +29,5 @@ namespace bririlin.unity {
         public int GetGameHeight() {
             return 320;
         }
-
-        public int GetGameWidth() {
-            return 240;
-        }
     }
 }

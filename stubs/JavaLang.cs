@@ -23,19 +23,6 @@ namespace java.lang {
                 throw new System.FormatException("For input string: \"" + s + "\"");
             }
         }
-
-        public override bool Equals(object obj) {
-            JInteger other = obj as JInteger;
-            return other != null && other.value_ == value_;
-        }
-
-        public override int GetHashCode() {
-            return value_;
-        }
-
-        public override string ToString() {
-            return value_.ToString(CultureInfo.InvariantCulture);
-        }
     }
 
     public static class JSystem {

@@ -62,14 +62,6 @@ namespace bririlin.unity.ui {
             Console.Out.WriteLine("[text] " + Plain(text_));
         }
 
-        public string GetText() {
-            return text_;
-        }
-
-        public int GetLineCount() {
-            return lines_.Count;
-        }
-
         public int GetHeight() {
             if (lines_.Count == 0) {
                 return 0;

@@ -6,33 +6,16 @@ using System.Text;
 
 namespace bririlin.unity.util {
     public static class StringUtil {
-        // Fills <0>, <1>, ... in text with the tab-separated args, in one pass.
+        // Fills <0>, <1>, ... in text with the tab-separated args.
         public static string Replace(string text, string args) {
             if (text == null || args == null) {
                 return text;
             }
             string[] values = args.Split('\t');
-            StringBuilder sb = new StringBuilder(text.Length);
-            int i = 0;
-            while (i < text.Length) {
-                if (text[i] == '<') {
-                    int j = i + 1;
-                    while (j < text.Length && text[j] >= '0' && text[j] <= '9') {
-                        j++;
-                    }
-                    if (j > i + 1 && j < text.Length && text[j] == '>' && j - i - 1 <= 9) {
-                        int index = int.Parse(text.Substring(i + 1, j - i - 1));
-                        if (index < values.Length) {
-                            sb.Append(values[index]);
-                            i = j + 1;
-                            continue;
-                        }
-                    }
-                }
-                sb.Append(text[i]);
-                i++;
+            for (int i = 0; i < values.Length; i++) {
+                text = text.Replace("<" + i + ">", values[i]);
             }
-            return sb.ToString();
+            return text;
         }
 
         public static string Replace(string text, string from, string to) {
@@ -196,10 +179,6 @@ namespace bririlin.unity.util {
             Array.Copy(newStrs, strs, strs.Length);
             Array.Copy(newBins, bins, bins.Length);
             return true;
-        }
-
-        public static bool Exists(string path) {
-            return File.Exists(path);
         }
 
         public static void Delete(string path) {

@@ -50,7 +50,7 @@ public class MenuTest
         Assert.True(play.Shown("【はい】 いいえ "));
         play.Keys(KeyCode.F8).Frames(1);
         Assert.Equal(SubForm.TYPE_SAVE_MENU, play.TypeOfTop);
-        Assert.False(play.Data.HasSave());
+        Assert.False(File.Exists(Path.Combine(AppData.saveFolder_, "game.sav")));
     }
 
     [Fact]
