@@ -244,8 +244,8 @@ namespace main
 
     public AppData() {
       instance_ = this;
-      sysSave_ = NewSystemSave();
       NewGame();
+      sysSave_ = NewSystemSave();
     }
 
     //--------------- tables
@@ -561,8 +561,8 @@ namespace main
 
     Property NewSystemSave() {
       Property p = new Property(SYSSAVEI_END, 1, 1, 3);
-      p.bins[SYSSAVEB_EFFICACIES_MALE] = new byte[NewEfficacyData().Length];
-      p.bins[SYSSAVEB_EFFICACIES_FEMALE] = new byte[NewEfficacyData().Length];
+      p.bins[SYSSAVEB_EFFICACIES_MALE] = new byte[efficacyData_.Length];
+      p.bins[SYSSAVEB_EFFICACIES_FEMALE] = new byte[efficacyData_.Length];
       p.ints[SYSSAVEI_CONFIG + 2] = 3;
       p.ints[SYSSAVEI_CONFIG + 3] = 3;
       p.ints[SYSSAVEI_CONFIG + 5] = -1;
