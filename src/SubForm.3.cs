@@ -153,12 +153,25 @@ namespace form
 				return Names(ary1_.Size(), i => ((Building) ary1_.ElementAt(i)).name_);
 			} else if (type_ == TYPE_GUIDEBOOK_LIST) {
 				return Names(d.guideBookData_.Length, i => d.guideBookData_[i].name_);
+			} else if (type_ == TYPE_CONFIG) {
+				return Names(CONFIG_NAMES.Length, i => CONFIG_NAMES[i] + " " + ConfigValueName(i));
 			} else if (type_ == TYPE_CLEARPOINT) {
 				// The rows of this page counted so far.
 				int first = page_ == 0 ? 0 : POINT_PAGE[0];
 				return Names(AppData.Clamp(select_, first, POINT_END) - first, i => edItems_[first + i]);
 			}
 			return selectButtons_;
+		}
+
+		/// <summary>A setting as the config screen shows it.</summary>
+		string ConfigValueName(int setting) {
+			int value = GetTouchValue(CONFIG_VALUES[setting], 0);
+			if (setting == CONFIG_ORIENTATION) {
+				value = value == -1 ? 0 : 1;
+			} else if (CONFIG_VALUE_REVERSE[setting]) {
+				value = (value + 1) % 2;
+			}
+			return CONFIG_VALUE_NAMES[setting].Length == 0 ? value.ToString() : CONFIG_VALUE_NAMES[setting][value];
 		}
 
 		static string[] Names(int count, System.Func<int, string> name) {
