@@ -36,7 +36,6 @@ namespace bririlin.unity.form {
         // Index 0 = bottom.
         public List<Form> forms_ = new List<Form>();
         private string lastPrinted_;
-        private int changes_;
 
         public static FormManager GetInstance() {
             if (instance_ == null) {
@@ -104,16 +103,11 @@ namespace bririlin.unity.form {
             if (top == null) {
                 return;
             }
-            int before = changes_;
             top.Update();
-            if (changes_ != before) {
-                Changed();
-            }
         }
 
         // Prints the stack when it looks different and puts the top form's soft labels on the canvas.
         private void Changed() {
-            changes_++;
             List<string> names = new List<string>();
             foreach (Form f in forms_) {
                 names.Add(f.ToString());
