@@ -80,6 +80,9 @@ namespace form
       if (canvas_.CheckKeyRepeat(LibGLGraphics.KEY_LEFT)) cursorX_ = AppData.Clamp(cursorX_ - 1, 0, map.width_ - 1);
       if (canvas_.CheckKeyRepeat(LibGLGraphics.KEY_RIGHT)) cursorX_ = AppData.Clamp(cursorX_ + 1, 0, map.width_ - 1);
       MapChip chip = map.GetChip(cursorX_, cursorY_);
+      string mode = state_ == STATE_DESTRUCT ? "解体 " : state_ == STATE_NORMAL ? "" : apdat_.chipModels_[buildModel_].name_ + " ";
+      Building here = chip.GetStructBuilding();
+      ShowLine((apdat_.save_.ints[AppData.SAVEI_MONTH] + 1) + "か月目 " + YEN("円", apdat_.save_.lngs[AppData.SAVEL_MONEY]) + " " + mode + (here == null ? chip.GetModel().name_ : here.name_) + " (" + cursorX_ + "," + cursorY_ + ")");
       buildEffectWait_++;
 
       if (state_ == STATE_NORMAL) {

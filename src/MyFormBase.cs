@@ -19,6 +19,8 @@ namespace form
     public App app_;
     /// <summary>What the form reports to its opener; a form closed by back leaves it at -1.</summary>
     public int result_ = -1;
+    /// <summary>What ShowLine last printed.</summary>
+    string shownLine_;
 
     public MyFormBase(int formId) : base(formId) {
       apdat_ = AppData.GetInstance();
@@ -26,6 +28,14 @@ namespace form
       formMan_ = FormManager.GetInstance();
       view_ = View.GetInstance();
       app_ = App.GetInstance();
+    }
+
+    /// <summary>Shows a screen's line as the renderer would, through TextLayout, whenever it changes.</summary>
+    public void ShowLine(string line) {
+      if (line != null && line != shownLine_) {
+        shownLine_ = line;
+        new TextLayout().SetText(line);
+      }
     }
 
     public bool Push(Form form) {

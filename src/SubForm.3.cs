@@ -14,9 +14,6 @@ namespace form
 		/// </summary>
 		public SubForm dialog_;
 
-		/// <summary>What Draw last showed.</summary>
-		string shownText_;
-
 		static int EVENT_SEB_COUNT = 7;
 		static int DICTIONARY_STEP = 10;
 
@@ -116,22 +113,24 @@ namespace form
 		}
 
 		/// <summary>
-		/// Shows a dialog's text or a menu's rows as the renderer would, the chosen one in 【】,
-		/// whenever that changes.
+		/// Shows a dialog's text, a menu's or list's rows (the chosen one in 【】) or another
+		/// screen's line as the renderer would, whenever that changes.
 		/// </summary>
 		void Draw() {
 			string[] rows = Rows();
-			string shown = text_ == null || rows != selectButtons_ ? "" : text_ + " ";
-			if (rows == null || rows.Length == 0) {
-				return;
+			string shown = Line();
+			if (shown == null && rows != null && rows.Length > 0) {
+				shown = (text_ == null || rows != selectButtons_ ? "" : text_ + " ") + Join(rows, select_);
 			}
+			ShowLine(shown);
+		}
+
+		static string Join(string[] rows, int chosen) {
+			string shown = "";
 			for (int i = 0; i < rows.Length; i++) {
-				shown += i == select_ ? "【" + rows[i] + "】" : " " + rows[i] + " ";
+				shown += i == chosen ? "【" + rows[i] + "】" : " " + rows[i] + " ";
 			}
-			if (shown != shownText_) {
-				shownText_ = shown;
-				ShowText(shown);
-			}
+			return shown;
 		}
 
 		/// <summary>The rows of a menu, a dialog or a list screen, or null.</summary>
@@ -159,8 +158,70 @@ namespace form
 				// The rows of this page counted so far.
 				int first = page_ == 0 ? 0 : POINT_PAGE[0];
 				return Names(AppData.Clamp(select_, first, POINT_END) - first, i => edItems_[first + i]);
+			} else if (type_ == TYPE_BUILD) {
+				int[][] grid = buildList_[buildCategory_];
+				return Names(grid.Length, i => grid[i][0] == -1 ? "解体" : d.chipModels_[grid[i][1]].name_ + " " + YEN("円", d.chipModels_[grid[i][1]].price_));
+			} else if (type_ == TYPE_LODGING_LIST) {
+				return Names(list1_.Length, i => { Human human = (Human) d.humans_.ElementAt(list1_[i]); return chara_.name_ + " " + human.home_.name_ + " " + human.lodgingDays_ + "/" + human.lodgingDaysMax_ + "か月"; });
+			} else if (type_ == TYPE_UPKEEP) {
+				// The total follows the rows, past the last one that can be chosen.
+				return Names(ary1_.Size() + 1, i => { int[] row = i == ary1_.Size() ? null : (int[]) ary1_.ElementAt(i); return row == null ? "合計 " + value1_ + "軒 " + YEN("円", value2_) : d.chipModels_[row[0]].name_ + " x" + row[1] + " " + YEN("円", row[2]); });
+			} else if (type_ == TYPE_MOOD_TOP10) {
+				return Names(list1_.Length, i => { Building building = (Building) d.map_.buildings_.ElementAt(list1_[i]); return building.name_ + " 雰囲気" + building.mood_; });
 			}
 			return selectButtons_;
+		}
+
+		/// <summary>The line of a screen that shows neither rows to choose from nor a dialog, or null.</summary>
+		string Line() {
+			AppData d = apdat_;
+			if (type_ == TYPE_BUILD_INFO) {
+				Building building = mapchip_ == null ? null : mapchip_.GetBuilding(true);
+				int kind = buildInfoPages_[page_];
+				string head = (building == null ? chipModel_.name_ : building.name_) + " " + (page_ + 1) + "/" + buildInfoPages_.Length + " ";
+				if (kind == BUILDINFOPAGE_EFFICACY) {
+					int[] ranks = building == null ? chipModel_.efficacies_ : building.efficacies_;
+					return head + Join(Names(list2_.Length, i => list2_[i] == -1 ? "-" : d.efficacyData_[list2_[i]].state_ == EfficacyData.STATE_FINDED ? d.efficacyData_[list2_[i]].name_ + " " + ranks[list2_[i]] : "？"), select_);
+				} else if (kind == BUILDINFOPAGE_AFFINITY) {
+					int[] combinations = (int[]) ary2_.ElementAt(scrollValue_);
+					return head + Join(Names(combinations.Length, i => d.combinationData_[combinations[i]].name_), -1);
+				} else if (kind == BUILDINFOPAGE_RECORD) {
+					// A month header {month} stands before that month's {character, guests} rows.
+					return head + Join(Names(ary1_.Size(), i => { int[] row = (int[]) ary1_.ElementAt(i); return row.Length == 1 ? (row[0] + 1) + "か月目" : d.characters_[row[0]].name_ + " " + row[1] + "人"; }), -1);
+				} else if (kind == BUILDINFOPAGE_ITEM) {
+					return head + Join(Names(list1_.Length, i => d.itemData_[list1_[i]].name_ + " x" + chipModel_.itemUseNum_[list1_[i]]), -1);
+				}
+				return head + "収入 " + YEN("円", chipModel_.earnings_ + chipModel_.bonusEarnings_) + " 満足度 " + (chipModel_.satisfaction_ + chipModel_.bonusSatisfaction_) + (building == null ? "" : " 雰囲気 " + building.mood_);
+			} else if (type_ == TYPE_USE_FACILITY) {
+				string shown = item_.name_ + " 収入+" + YEN("円", list1_[0]) + " 満足度+" + list1_[1];
+				for (int i = 0; i + 1 < ary1_.Size(); i += 2) {
+					int page = ((JInteger) ary1_.ElementAt(i)).IntValue();
+					foreach (int[] row in (int[][]) ary1_.ElementAt(i + 1)) {
+						shown += " " + (page == BUILDINFOPAGE_EFFICACY ? d.efficacyData_[row[0]].name_ : page == BUILDINFOPAGE_AFFINITY ? "相性" + row[0] : "雰囲気") + "+" + row[1];
+					}
+				}
+				return shown;
+			} else if (type_ == TYPE_INVEST_INFO) {
+				return invest_.name_ + " " + YEN("円", invest_.price_) + " " + invest_.months_ + "か月 " + new string[]{ "未発見", "投資できます", "投資済み", "開発中", "完成" }[invest_.state_];
+			} else if (type_ == TYPE_HOTEL_INFO) {
+				return (page_ + 1) + "/" + HOTELINFOPAGE_END + " " + new string[]{
+					"人気 " + d.GetHotelPopularity() + " 延べ宿泊客 " + d.save_.ints[AppData.SAVEI_TOTAL_LODGING_CUSTOMERS] + "人",
+					"資金 " + YEN("円", d.save_.lngs[AppData.SAVEL_MONEY]) + " 収入 " + YEN("円", d.save_.lngs[AppData.SAVEL_INCOME]) + " 維持費 " + YEN("円", d.save_.lngs[AppData.SAVEL_UPKEEP]),
+					"最高温泉 " + d.save_.strs[AppData.SAVES_BEST_EFFICACY] + " 効能" + d.save_.ints[AppData.SAVEI_BEST_EFFICACY] + " 最高景色 " + d.save_.strs[AppData.SAVES_BEST_MOOD] + " " + d.save_.ints[AppData.SAVEI_BEST_MOOD] }[page_];
+			} else if (type_ == TYPE_GUIDE_BOOK) {
+				return guideBook_.name_ + Join(Names(qlist1_.Length, i => (i + 1) + "位 " + (qlist1_[i][0] == -1 ? d.save_.strs[AppData.SAVES_NAME] : guideBook_.entrantNames_[qlist1_[i][0]]) + (qlist1_[i][1] > 0 ? " " + YEN("円", qlist1_[i][1]) : "")), -1);
+			} else if (type_ == TYPE_DICTIONARY && value2_ < list1_.Length) {
+				CombinationData combination = d.combinationData_[list1_[value2_]];
+				return combination.name_ + Join(Names(combination.facilities_.Length, i => d.chipModels_[combination.facilities_[i]].name_), -1) + "+" + Join(Names(combination.aroundFacility_.Length, i => d.chipModels_[combination.aroundFacility_[i]].name_), -1);
+			} else if (type_ == TYPE_CUSTOMER_LIST) {
+				Character[] customers = System.Array.FindAll(d.characters_, chara => chara.CheckNormalCustomer() && chara.state_ == Character.STATE_FINDED);
+				return Join(Names(customers.Length, i => customers[i].name_ + " 人気" + customers[i].popularity_), -1);
+			} else if (type_ == TYPE_NEW_BUILD || type_ == TYPE_NEW_EFFICACY || type_ == TYPE_COME_INVITE_CUSTOMER) {
+				return type_ == TYPE_NEW_BUILD ? "新しい施設 " + chipModel_.name_ : type_ == TYPE_NEW_EFFICACY ? "新しい効能 " + efficacy_.name_ : "招待 " + chara_.name_;
+			} else if (type_ == TYPE_NEWS) {
+				return "ページ " + (page_ + 1) + "/" + pagesNum_;
+			}
+			return null;
 		}
 
 		/// <summary>A setting as the config screen shows it.</summary>
