@@ -317,7 +317,7 @@ namespace form
 				ary2_ = new Vector();
 				// Page 0 of ary2_ is always the empty entry; combination pages follow.
 				ary2_.AddElement(new int[0]);
-				if (mapchip_ != null && building.Check(ChipModel.FLAG_VISIT) && building.Check(ChipModel.FLAG_BUILD_ENABLE))
+				if (building != null && building.Check(ChipModel.FLAG_VISIT) && building.Check(ChipModel.FLAG_BUILD_ENABLE))
 				{
 					Vector cv = new Vector();
 					int num = 0;
@@ -401,9 +401,9 @@ namespace form
 				}
 				list1_ = apdat_.IntegerVectorToIntAry(v);
 				list2_ = new int[list1_.Length];
-				// The sort starts at 1, so slot 0 keeps its place; the rest go by money_
-				// ascending.
-				for (int i = 1; i < list1_.Length - 1; i++)
+				// The sort starts after the -1 entry, so it keeps slot 0; the characters go by
+				// money_ ascending.
+				for (int i = chara_ != null ? 1 : 0; i < list1_.Length - 1; i++)
 				{
 					for (int j = list1_.Length - 1; j > i; j--)
 					{

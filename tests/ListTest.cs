@@ -32,6 +32,11 @@ public class ListTest
         play.Down(3).Keys(KeyCode.F8);
         Assert.Equal(-1, play.Data.save_.ints[AppData.SAVEI_TARGET_CUSTOMER]);
         Assert.Equal(SubForm.TYPE_CUSTOMER_LIST, play.TypeOfTop);
+
+        // With no target the first character is sorted too.
+        play.Data.characters_[3].money_ = 9000;
+        play.Keys(KeyCode.F8);
+        Assert.Equal(new int[]{ 4, 3, 6, 5 }, play.Sub.list1_);
     }
 
     [Fact]
