@@ -53,13 +53,13 @@ namespace form {
 			// F5 opens the notes form when notes exist. The notes array holds two strings and then
 			// the notes object, and the new form records which screen type opened it.
 			if(GetNotes() != null && canvas_.CheckKeyPulse(LibGLGraphics.KEY_F5)) {
-				object[] fileData = GetNotes();
+				object[] notes = GetNotes();
 
-				SubForm mnge = MakeNotes((string)fileData[0], (string)fileData[1]);
-				mnge.notes_ = fileData[2];
-				mnge.arg1_ = type_;
+				SubForm form = MakeNotes((string)notes[0], (string)notes[1]);
+				form.notes_ = notes[2];
+				form.arg1_ = type_;
 
-				return Push(mnge);
+				return Push(form);
 			}
 
 			// The counter wraps from int.MaxValue-1 back to 0, so it never goes negative.
@@ -599,7 +599,7 @@ namespace form {
 									prop.bins[AppData.SYSSAVEB_POPULARITY][i] = (byte)AppData.Clamp(chara.popularity_, 0, 100);
 								}
 							}
-							int[][] eqFinds = new int[][] {
+							int[][] sceneryFinds = new int[][] {
 								new int[] {AppData.SYSSAVEI_AZALEA,	AppData.CHIP_AZALEA},
 								new int[] {AppData.SYSSAVEI_LANTERN,	AppData.CHIP_LANTERN},
 								new int[] {AppData.SYSSAVEI_BAMBOO,	AppData.CHIP_BAMBOO},
@@ -609,32 +609,32 @@ namespace form {
 							// Each pair maps a system-save flag to a scenery chip. A chip found
 							// during this run sets its flag to 1, and a flag is never cleared
 							// here.
-							for(int i=0; i<eqFinds.Length; i++) {
-								int chipIndex = eqFinds[i][1];
+							for(int i=0; i<sceneryFinds.Length; i++) {
+								int chipIndex = sceneryFinds[i][1];
 								if(apdat_.chipModels_[chipIndex].state_ == ChipModel.STATE_FINDED) {
-									prop.ints[eqFinds[i][0]] = 1;
+									prop.ints[sceneryFinds[i][0]] = 1;
 								}
 							}
 							// Large bath efficacies are copied from the first placed building when
 							// one exists, otherwise from the model's defaults.
 							if(apdat_.chipModels_[AppData.CHIP_LBATH_MALE].state_ == ChipModel.STATE_FINDED) {
-								game.Building baibai1 = null;
+								game.Building maleBath = null;
 								if(((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE]).Size() > 0) {
-									baibai1 = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE]).FirstElement();
+									maleBath = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE]).FirstElement();
 								}
-								ChipModel mm = apdat_.chipModels_[AppData.CHIP_LBATH_MALE];
+								ChipModel maleModel = apdat_.chipModels_[AppData.CHIP_LBATH_MALE];
 								for(int k=0;k<prop.bins[AppData.SYSSAVEB_EFFICACIES_MALE].Length;k++) {
-									prop.bins[AppData.SYSSAVEB_EFFICACIES_MALE][k] = (byte)(baibai1 == null ? mm.efficacies_[k]:baibai1.efficacies_[k]);
+									prop.bins[AppData.SYSSAVEB_EFFICACIES_MALE][k] = (byte)(maleBath == null ? maleModel.efficacies_[k]:maleBath.efficacies_[k]);
 								}
 							}
 							if(apdat_.chipModels_[AppData.CHIP_LBATH_FEMALE].state_ == ChipModel.STATE_FINDED) {
-								game.Building onsen1 = null;
+								game.Building femaleBath = null;
 								if(((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE]).Size() > 0) {
-									onsen1 = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE]).FirstElement();
+									femaleBath = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE]).FirstElement();
 								}
-								ChipModel fm = apdat_.chipModels_[AppData.CHIP_LBATH_FEMALE];
+								ChipModel femaleModel = apdat_.chipModels_[AppData.CHIP_LBATH_FEMALE];
 								for(int k=0;k<prop.bins[AppData.SYSSAVEB_EFFICACIES_FEMALE].Length;k++) {
-									prop.bins[AppData.SYSSAVEB_EFFICACIES_FEMALE][k] = (byte)(onsen1 == null ? fm.efficacies_[k]:onsen1.efficacies_[k]);
+									prop.bins[AppData.SYSSAVEB_EFFICACIES_FEMALE][k] = (byte)(femaleBath == null ? femaleModel.efficacies_[k]:femaleBath.efficacies_[k]);
 								}
 							}
 
@@ -662,9 +662,9 @@ namespace form {
 					buildListIndexMax ++;
 				}
 				// 一定時間、入力を受け付けない
-				int lipStickTime = 3;
+				int inputWaitTime = 3;
 				// 入力を受け付ける
-				if(frame_ >= lipStickTime) {
+				if(frame_ >= inputWaitTime) {
 
 					int oldbc = buildCategory_;
 					int oldsel = select_;
@@ -793,9 +793,9 @@ namespace form {
 						}
 					} else
 					if(apdat_.IsPushSoftLabel(AppData.SOFT_SYOUSAI) && select_ < buildList_[buildCategory_].Length && buildList_[buildCategory_][select_][0] != -1 && apdat_.chipModels_[buildList_[buildCategory_][select_][1]].Check(ChipModel.FLAG_SELECT)) {
-						SubForm mnge = new SubForm(TYPE_BUILD_INFO);
-						mnge.chipModel_ = apdat_.chipModels_[buildList_[buildCategory_][select_][1]];
-						return Push(mnge);
+						SubForm form = new SubForm(TYPE_BUILD_INFO);
+						form.chipModel_ = apdat_.chipModels_[buildList_[buildCategory_][select_][1]];
+						return Push(form);
 					}
 				}
 				if(apdat_.IsPushSoftLabel(AppData.SOFT_MODORU)) {
@@ -911,11 +911,11 @@ namespace form {
 							}
 							int[] stockindex = apdat_.IntegerVectorToIntAry(checkitem);
 
-							SubForm mnge = new SubForm(TYPE_USE_ITEM);
-							mnge.list1_ = stockindex;
-							mnge.mapchip_ = mapchip_;
-							mnge.chipModel_ = chipModel_;
-							return Push(mnge);
+							SubForm form = new SubForm(TYPE_USE_ITEM);
+							form.list1_ = stockindex;
+							form.mapchip_ = mapchip_;
+							form.chipModel_ = chipModel_;
+							return Push(form);
 						}
 					}
 				} else {
@@ -990,10 +990,10 @@ namespace form {
 							}
 						}
 
-						SubForm mnge = new SubForm(TYPE_DICTIONARY);
-						mnge.list1_ = apdat_.IntegerVectorToIntAry(indexes);
-						mnge.value1_ = num;
-						Push(mnge);
+						SubForm form = new SubForm(TYPE_DICTIONARY);
+						form.list1_ = apdat_.IntegerVectorToIntAry(indexes);
+						form.value1_ = num;
+						Push(form);
 					}
 				}
 			}
