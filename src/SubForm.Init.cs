@@ -237,10 +237,10 @@ namespace form
 					{
 						offset = 1;
 					}
-					buildList_[j] = new int[((Vector) categorys[j]).Size() + offset][];
-					for (int i = 0; i < ((Vector) categorys[j]).Size(); i++)
+					buildList_[j] = new int[categorys[j].Size() + offset][];
+					for (int i = 0; i < categorys[j].Size(); i++)
 					{
-						int ch = ((java.lang.JInteger) ((Vector) categorys[j]).ElementAt(i)).IntValue();
+						int ch = ((java.lang.JInteger) categorys[j].ElementAt(i)).IntValue();
 						// Each entry is {value from haveChipModels_, model index}.
 						buildList_[j][i + offset] = new int[]{apdat_.haveChipModels_[ch], ch};
 					}
@@ -284,14 +284,14 @@ namespace form
 						// 2, 1, 0, 11, 10 and so on. Each month with records adds an {idx} header
 						// followed by its entries.
 						int idx = (nowMonth - i + 12) % 12;
-						if (((Vector) building.visitorRecord_[idx]).Size() == 0)
+						if (building.visitorRecord_[idx].Size() == 0)
 						{
 							continue;
 						}
 						ary1_.AddElement(new int[]{idx});
-						for (int j = 0; j < ((Vector) building.visitorRecord_[idx]).Size(); j++)
+						for (int j = 0; j < building.visitorRecord_[idx].Size(); j++)
 						{
-							ary1_.AddElement(((Vector) building.visitorRecord_[idx]).ElementAt(j));
+							ary1_.AddElement(building.visitorRecord_[idx].ElementAt(j));
 						}
 					}
 				}
@@ -679,11 +679,11 @@ namespace form
 				int[] counts = new int[apdat_.chipModels_.Length];
 				for (int i = 0; i < apdat_.chipModels_.Length; i++)
 				{
-					if (apdat_.chipModels_[i] == null || ((Vector) apdat_.map_.modelTable_[i]).Size() == 0 || apdat_.chipModels_[i].upkeep_ == 0)
+					if (apdat_.chipModels_[i] == null || apdat_.map_.modelTable_[i].Size() == 0 || apdat_.chipModels_[i].upkeep_ == 0)
 					{
 						continue;
 					}
-					counts[i] += ((Vector) apdat_.map_.modelTable_[i]).Size();
+					counts[i] += apdat_.map_.modelTable_[i].Size();
 				}
 				ary1_ = new Vector();
 				for (int i = 0; i < counts.Length; i++)
@@ -738,7 +738,7 @@ namespace form
 				for (int i = 0; i < apdat_.chipModels_.Length; i++)
 				{
 					ChipModel chipModel = apdat_.chipModels_[i];
-					if (chipModel == null || ! chipModel.Check(ChipModel.FLAG_VISIT) || ! chipModel.Check(ChipModel.FLAG_BUILD_ENABLE) || ((Vector) apdat_.map_.modelTable_[i]).Size() <= 0)
+					if (chipModel == null || ! chipModel.Check(ChipModel.FLAG_VISIT) || ! chipModel.Check(ChipModel.FLAG_BUILD_ENABLE) || apdat_.map_.modelTable_[i].Size() <= 0)
 					{
 						continue;
 					}
@@ -787,9 +787,9 @@ namespace form
 				}
 				else
 				{
-					for (int i = 0; i < ((Vector) apdat_.map_.modelTable_[chipModel_.id_]).Size(); i++)
+					for (int i = 0; i < apdat_.map_.modelTable_[chipModel_.id_].Size(); i++)
 					{
-						ary1_.AddElement(((Vector) apdat_.map_.modelTable_[chipModel_.id_]).ElementAt(i));
+						ary1_.AddElement(apdat_.map_.modelTable_[chipModel_.id_].ElementAt(i));
 					}
 					Vector v2 = null;
 					// Male and female bath lists also take their H variant buildings.

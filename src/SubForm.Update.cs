@@ -619,8 +619,8 @@ namespace form {
 							// one exists, otherwise from the model's defaults.
 							if(apdat_.chipModels_[AppData.CHIP_LBATH_MALE].state_ == ChipModel.STATE_FINDED) {
 								game.Building maleBath = null;
-								if(((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE]).Size() > 0) {
-									maleBath = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE]).FirstElement();
+								if(apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE].Size() > 0) {
+									maleBath = (game.Building)apdat_.map_.modelTable_[AppData.CHIP_LBATH_MALE].FirstElement();
 								}
 								ChipModel maleModel = apdat_.chipModels_[AppData.CHIP_LBATH_MALE];
 								for(int k=0;k<prop.bins[AppData.SYSSAVEB_EFFICACIES_MALE].Length;k++) {
@@ -629,8 +629,8 @@ namespace form {
 							}
 							if(apdat_.chipModels_[AppData.CHIP_LBATH_FEMALE].state_ == ChipModel.STATE_FINDED) {
 								game.Building femaleBath = null;
-								if(((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE]).Size() > 0) {
-									femaleBath = (game.Building)((Vector<object>)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE]).FirstElement();
+								if(apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE].Size() > 0) {
+									femaleBath = (game.Building)apdat_.map_.modelTable_[AppData.CHIP_LBATH_FEMALE].FirstElement();
 								}
 								ChipModel femaleModel = apdat_.chipModels_[AppData.CHIP_LBATH_FEMALE];
 								for(int k=0;k<prop.bins[AppData.SYSSAVEB_EFFICACIES_FEMALE].Length;k++) {

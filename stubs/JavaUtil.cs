@@ -1,24 +1,24 @@
-// Replacement for the framework's java.util.Vector: a List with the Java method names.
+// Replacement for the framework's java.util.Vector: a List of objects with the Java method names.
 using System.Collections.Generic;
 
 namespace java.util {
-    public class Vector<T> : List<T> {
+    public class Vector : List<object> {
         public Vector() {
         }
 
-        public void AddElement(T obj) {
+        public void AddElement(object obj) {
             Add(obj);
         }
 
-        public T ElementAt(int index) {
+        public object ElementAt(int index) {
             return this[index];
         }
 
-        public void SetElementAt(T obj, int index) {
+        public void SetElementAt(object obj, int index) {
             this[index] = obj;
         }
 
-        public void InsertElementAt(T obj, int index) {
+        public void InsertElementAt(object obj, int index) {
             Insert(index, obj);
         }
 
@@ -30,20 +30,15 @@ namespace java.util {
             return Count;
         }
 
-        public T FirstElement() {
+        public object FirstElement() {
             if (Count == 0) {
                 throw new System.InvalidOperationException("Vector is empty");
             }
             return this[0];
         }
 
-        public bool RemoveElement(T obj) {
+        public bool RemoveElement(object obj) {
             return Remove(obj);
-        }
-    }
-
-    public class Vector : Vector<object> {
-        public Vector() {
         }
     }
 }
