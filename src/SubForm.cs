@@ -356,9 +356,7 @@ namespace form
     }
 
     public static SubForm MakeDialog(string text) {
-        SubForm r = MakeDialog(text, string.Empty);
-
-        return r;
+        return MakeDialog(text, string.Empty);
     }
 
     public static SubForm MakeDialog(string text, string buttons, int defaultSelect) {
