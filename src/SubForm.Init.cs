@@ -42,36 +42,36 @@ namespace form
 			if (type_ == TYPE_MAIN_MENU)
 			{
 				menus_ = null;
-				AddMenu(MENU_BUILD, 1);
-				AddMenu(MENU_CUSTOMER, 1);
+				AddMenu(MENU_BUILD, MENUSTATE_ENABLE);
+				AddMenu(MENU_CUSTOMER, MENUSTATE_ENABLE);
 				// Purchase and invest entries appear only once their save flags are set.
 				if (bririlin.unity.util.BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_MERCHANT))
 				{
-					AddMenu(MENU_PURCHASE, 1);
+					AddMenu(MENU_PURCHASE, MENUSTATE_ENABLE);
 				}
 				if (bririlin.unity.util.BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_INVEST))
 				{
-					AddMenu(MENU_INVEST, 1);
+					AddMenu(MENU_INVEST, MENUSTATE_ENABLE);
 				}
-				AddMenu(MENU_INFO, 1);
-				AddMenu(MENU_SYSTEM, 1);
+				AddMenu(MENU_INFO, MENUSTATE_ENABLE);
+				AddMenu(MENU_SYSTEM, MENUSTATE_ENABLE);
 			}
 			else if (type_ == TYPE_SYSTEM_MENU)
 			{
-				AddMenu(MENU_SAVE, 1);
-				AddMenu(MENU_CONFIG, 1);
-				AddMenu(MENU_TUTORIAL, 1);
-				AddMenu(MENU_RANKING, 1);
-				AddMenu(MENU_TITLE, 1);
+				AddMenu(MENU_SAVE, MENUSTATE_ENABLE);
+				AddMenu(MENU_CONFIG, MENUSTATE_ENABLE);
+				AddMenu(MENU_TUTORIAL, MENUSTATE_ENABLE);
+				AddMenu(MENU_RANKING, MENUSTATE_ENABLE);
+				AddMenu(MENU_TITLE, MENUSTATE_ENABLE);
 			}
 			else if (type_ == TYPE_INFO_MENU)
 			{
-				AddMenu(MENU_FACILITY_LIST, 1);
-				AddMenu(MENU_HOTEL_INFO, 1);
-				AddMenu(MENU_DICTIONARY, 1);
+				AddMenu(MENU_FACILITY_LIST, MENUSTATE_ENABLE);
+				AddMenu(MENU_HOTEL_INFO, MENUSTATE_ENABLE);
+				AddMenu(MENU_DICTIONARY, MENUSTATE_ENABLE);
 				if (bririlin.unity.util.BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_GUIDEBOOK))
 				{
-					AddMenu(MENU_GUIDEBOOK, 1);
+					AddMenu(MENU_GUIDEBOOK, MENUSTATE_ENABLE);
 				}
 			}
 			else if (type_ == TYPE_MANUAL)
@@ -184,9 +184,9 @@ namespace form
 			}
 			else if (type_ == TYPE_SAVE_MENU)
 			{
-				AddMenu(MENU_CONTINUE, 1);
-				AddMenu(MENU_NEWGAME, 1);
-				AddMenu(MENU_DELETE, 1);
+				AddMenu(MENU_CONTINUE, MENUSTATE_ENABLE);
+				AddMenu(MENU_NEWGAME, MENUSTATE_ENABLE);
+				AddMenu(MENU_DELETE, MENUSTATE_ENABLE);
 			}
 			
 			if (type_ == TYPE_BUILD)
@@ -962,11 +962,11 @@ namespace form
 			}
 			else if (type_ == TYPE_SORT_MENU)
 			{
-				AddMenu(MENU_SORT_POPULARITY, 1);
-				AddMenu(MENU_SORT_MOOD, 1);
-				AddMenu(MENU_SORT_CHARGE, 1);
-				AddMenu(MENU_SORT_VISITOR, 1);
-				AddMenu(MENU_SORT_PROFIT, 1);
+				AddMenu(MENU_SORT_POPULARITY, MENUSTATE_ENABLE);
+				AddMenu(MENU_SORT_MOOD, MENUSTATE_ENABLE);
+				AddMenu(MENU_SORT_CHARGE, MENUSTATE_ENABLE);
+				AddMenu(MENU_SORT_VISITOR, MENUSTATE_ENABLE);
+				AddMenu(MENU_SORT_PROFIT, MENUSTATE_ENABLE);
 				x_ = 0;
 				// Places the menu above the bottom edge: 25 per item plus 3, with a 14 margin,
 				// e.g. five items sit 142 above it.
